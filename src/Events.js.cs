@@ -100,11 +100,12 @@ public class Events
  
  
     /// <summary>
-    /// Empties only the per-type table.
+    /// Empties both tables, so a listener can be added again afterwards.
     /// </summary>
     public void Clear() 
     {
         delegates.Clear();
+        delegateLookup.Clear();
     }
  
  

@@ -15,7 +15,7 @@ public class Main : MonoBehaviour
         Screen.autorotateToPortrait = false;
         Screen.autorotateToPortraitUpsideDown = false;
         Screen.orientation = ScreenOrientation.AutoRotation;
-        Application.targetFrameRate = 1;
+        Application.targetFrameRate = 60;
         GoogleAnalyticsHandler.StartSession();
     }
 
@@ -161,6 +161,8 @@ public class Main : MonoBehaviour
         }
 
         adsCounter++;  
+
+        PlayerPrefs.SetFloat("TotalGamePlayed", PlayerPrefs.GetFloat("TotalGamePlayed", 0.0f) + 1);
 
         Score.SetLifeTimeScore();
 
@@ -309,12 +311,12 @@ public class Main : MonoBehaviour
             // Back in a menu, paused or game-over state quits the app; during play it pauses
             // instead, but only while the current canvas group takes input and not in the main
             // menu.
-            if (GameState.state == GameState.States.Paused || GameState.state == GameState.States.GameOver || GameState.state == GameState.States.MainMenu)
+            if (GameState.state == GameState.States.Paused || GameState.state == GameState.States.GameOver || GameState.state == GameState.States.Started)
             {
                 Application.Quit();
             }
 
-            if (UIManager.instance.IsCanvasGroupInteractable() && GameState.state != GameState.States.MainMenu)
+            if (UIManager.instance.IsCanvasGroupInteractable() && GameState.state != GameState.States.Started)
             {
                 GameState.instance.PauseGame();
             }

@@ -43,8 +43,8 @@ public class PoolManager : MonoBehaviour {
 
 
 	/// <summary>
-	/// Instantiates one copy of the prefab off screen, then adds numOfBackups more only when
-	/// numOfBackups is above 1, so a value of 1 gives one object and 3 gives four.
+	/// Instantiates one copy of the prefab off screen, then adds numOfBackups more, so a value of 1
+	/// gives two objects and 3 gives four.
 	/// </summary>
 	public void CreatePool(string name, GameObject gameObject, int numOfBackups, bool uniqueId)
 	{
@@ -71,7 +71,7 @@ public class PoolManager : MonoBehaviour {
 
 		list.Add(new PoolManagerObject(g, false));
 
-		if(numOfBackups > 1)
+		if(numOfBackups > 0)
 		{
 			for (int j = 0; j < numOfBackups; j++) 
 			{
