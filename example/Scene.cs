@@ -68,7 +68,7 @@ public static class Scene
 		road.prefabs = new SpacePrefabs { prefabsNames = new[] { "ITEM" } };
 		road.x = new SpaceAxis { gap = 2, range = new Range(laneA, laneB) };
 		road.y = new SpaceAxis { range = new Range(0, 0) };
-		road.z = new SpaceAxis { rangeStart = zStart, range = new Range(4, 8), isStaticRange = false };
+		road.z = new SpaceAxis { rangeStart = zStart, range = new Range(6, 12), isStaticRange = false };
 		road.scaleRange = new Range(0, 0);
 	}
 
@@ -123,7 +123,7 @@ public static class Scene
 			new ShareHandler.Positions { position = new Vector3(0, 2.5f, -1.9f), rotation = new Vector3(25, 0, 0) }
 		};
 		skybox.skyboxColors = new[] { new Color(0.1f, 0.1f, 0.3f), new Color(0.3f, 0.1f, 0.3f), new Color(0.1f, 0.3f, 0.1f), new Color(0.3f, 0.3f, 0.1f) };
-		skybox.scores = new[] { 3, 10, 25 };
+		skybox.scores = new[] { 1, 10, 25 };
 		skybox.tweenTime = 1;
 		looper.audios = new[] { new AudioLooper.audioLoop { audioName = "Audio_Ambient", delayTime = 0.5f } };
 

@@ -95,7 +95,12 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		internal static System.Random generator = new System.Random();
+		static System.Random generator = new System.Random();
+
+		public static void InitState(int seed)
+		{
+			generator = new System.Random(seed);
+		}
 
 		/// <summary>The integer form excludes max.</summary>
 		public static int Range(int min, int max)
