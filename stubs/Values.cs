@@ -24,11 +24,6 @@ namespace UnityEngine
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
-		}
 	}
 
 	public struct Quaternion
@@ -78,11 +73,11 @@ namespace UnityEngine
 	}
 
 	public enum Space { World, Self }
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum KeyCode { None, Escape, Space, Return }
-	public enum SleepTimeout { NeverSleep = -1, SystemSetting = -2 }
-	public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-	public enum RuntimePlatform { WindowsEditor, Android }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+	public enum KeyCode { None, Escape }
+	public enum SleepTimeout { NeverSleep = -1 }
+	public enum ScreenOrientation { AutoRotation }
+	public enum RuntimePlatform { Android }
 	public enum SystemLanguage { English }
 
 	public static class Time

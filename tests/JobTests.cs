@@ -216,7 +216,7 @@ public class JobTests
 		game.Click("PauseButton");
 		game.Click("RestartButton");
 		Assert.Equal(GameState.States.Running, GameState.state);
-		Assert.Equal("", string.Join(",", new[] { "PauseMenu" }.Where(Shown)));
+		Assert.False(Shown("PauseMenu"));
 		game.host.Seconds(1);
 		Assert.InRange(GameObject.Find("Pointer").transform.position.z, 5, 7);
 	}
