@@ -21,7 +21,7 @@ namespace UnityEngine
 			Resources.assets.Clear();
 			iTween.tweens.Clear();
 			PlayerPrefs.Unload();
-			Application.persistentDataPath = dataDir;
+			Application.persistentDataPath = System.IO.Directory.CreateDirectory(dataDir).FullName;
 			Application.targetFrameRate = -1;
 			Application.quit = false;
 			Screen.width = width;

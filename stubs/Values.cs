@@ -153,7 +153,6 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllLines(path, prefs.Select(p => string.Format(CultureInfo.InvariantCulture, "{0}\t{1}\t{2}",
 				p.Value is int ? "i" : p.Value is float ? "f" : "s", p.Key, p.Value)));
 		}
