@@ -177,8 +177,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return gameObject.transform; } }
 
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
 		public T GetComponent<T>() where T : class
 		{
 			return gameObject.GetComponent<T>();
@@ -202,40 +200,33 @@ namespace UnityEngine
 
 		internal void Call(string methodName, params object[] args)
 		{
-			for (Type type = GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
-			{
-				MethodInfo method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-					null, args.Select(a => a.GetType()).ToArray(), null);
-				if (method != null)
-				{
-					method.Invoke(this, args);
-					return;
-				}
-			}
+			MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+				null, args.Select(a => a.GetType()).ToArray(), null);
+			if (method != null)
+				method.Invoke(this, args);
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine)
+		public void StartCoroutine(IEnumerator routine)
 		{
-			return StartCoroutine(null, routine);
+			StartCoroutine(null, routine);
 		}
 
-		public Coroutine StartCoroutine(string methodName)
+		public void StartCoroutine(string methodName)
 		{
-			return StartCoroutine(methodName, (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
+			StartCoroutine(methodName, (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
 		}
 
-		public Coroutine StartCoroutine(string methodName, object value)
+		public void StartCoroutine(string methodName, object value)
 		{
 			MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return StartCoroutine(methodName, (IEnumerator)method.Invoke(this, new[] { value }));
+			StartCoroutine(methodName, (IEnumerator)method.Invoke(this, new[] { value }));
 		}
 
-		Coroutine StartCoroutine(string name, IEnumerator routine)
+		void StartCoroutine(string name, IEnumerator routine)
 		{
 			// Runs to its first yield at once, as Unity does.
 			if (routine.MoveNext())
 				coroutines.Add(new KeyValuePair<string, IEnumerator>(name, routine));
-			return new Coroutine();
 		}
 
 		public void StopCoroutine(string methodName)
@@ -255,8 +246,6 @@ namespace UnityEngine
 			}
 		}
 	}
-
-	public class Coroutine { }
 
 	/// <summary>Waits in scaled time, so it stalls while Time.timeScale is 0.</summary>
 	public class WaitForSeconds

@@ -28,7 +28,7 @@ public class iTween
 	}
 
 	public static void MoveTo(GameObject target, Hashtable args) { Add(target, "move", args); }
-	public static void MoveBy(GameObject target, Hashtable args) { Add(target, "moveby", args); }
+	public static void MoveBy(GameObject target, Hashtable args) { Add(target, "move", args).args["by"] = true; }
 	public static void RotateTo(GameObject target, Hashtable args) { Add(target, "rotate", args); }
 	public static void ScaleTo(GameObject target, Hashtable args) { Add(target, "scale", args); }
 	public static void ValueTo(GameObject target, Hashtable args) { Add(target, "value", args); }
@@ -43,13 +43,13 @@ public class iTween
 		tweens.RemoveAll(t => name.Equals(t.Get<string>("name", null)));
 	}
 
-	static void Add(GameObject target, string kind, Hashtable args)
+	static iTween Add(GameObject target, string kind, Hashtable args)
 	{
-		tweens.RemoveAll(t => t.target == target && t.kind == (kind == "moveby" ? "move" : kind));
-		tweens.Add(new iTween { target = target, kind = kind == "moveby" ? "move" : kind, args = args.Cast<DictionaryEntry>()
-			.ToDictionary(e => e.Key.ToString().ToLower(), e => e.Value) });
-		if (kind == "moveby")
-			tweens[tweens.Count - 1].args["by"] = true;
+		tweens.RemoveAll(t => t.target == target && t.kind == kind);
+		iTween tween = new iTween { target = target, kind = kind, args = args.Cast<DictionaryEntry>()
+			.ToDictionary(e => e.Key.ToString().ToLower(), e => e.Value) };
+		tweens.Add(tween);
+		return tween;
 	}
 
 	T Get<T>(string key, T defaultValue)
