@@ -9,7 +9,7 @@ public class Main : MonoBehaviour
     private int adsCounter = 0;
 
     void Awake() {
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;  // disable auto screen sleep
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;  // disable auto screen sleep
         Screen.autorotateToLandscapeRight = true;
         Screen.autorotateToLandscapeLeft = true;
         Screen.autorotateToPortrait = false;
@@ -113,7 +113,7 @@ public class Main : MonoBehaviour
             GameObject.Find("Player 2").GetComponent<Player>().invokeClickAnyway = true;
             // Player 1 is moved as though the right edge of the screen was tapped, so the tutorial
             // starts from a known lane.
-            GameObject.Find("Player").GetComponent<Player>().SwitchPosition((int)Screen.width);
+            GameObject.Find("Player").GetComponent<Player>().SwitchPosition(Screen.width);
             
         }
 

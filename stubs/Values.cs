@@ -75,7 +75,7 @@ namespace UnityEngine
 	public enum Space { World, Self }
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 	public enum KeyCode { None, Escape }
-	public enum SleepTimeout { NeverSleep = -1 }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 	public enum ScreenOrientation { AutoRotation }
 	public enum RuntimePlatform { Android }
 	public enum SystemLanguage { English }
