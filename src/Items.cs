@@ -25,7 +25,7 @@ using System.Collections.Generic;
 
 		GameObject.Find ("Pointer").GetComponent<CameraMove>().Stop(true);
 
-		GameObject explode = Instantiate (Resources.Load("Prefabs/Boom"), new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		GameObject explode = Instantiate (Resources.Load("Prefabs/Boom"), Vector3.zero, Quaternion.identity) as GameObject;
 
 		explode.tag = "boom";
 		

@@ -253,7 +253,7 @@ public class Main : MonoBehaviour
         GameObject.Find("RightRoadItems").GetComponent<SpaceItemsCreator>().Reset();
 
         GameObject pointer = GameObject.Find("Pointer");
-        pointer.transform.position = new Vector3(0.0f, 0.0f, 0.0f);
+        pointer.transform.position = Vector3.zero;
 
         SkyBoxColorChanger.clear(true);
 

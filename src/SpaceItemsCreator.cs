@@ -75,7 +75,7 @@ public class SpaceItemsCreator : MonoBehaviour
 				path = "Prefabs/"+prefabs.prefix+index;
 
 
-			GameObject g = Instantiate (Resources.Load(path), new Vector3(0,0,0), Quaternion.identity) as GameObject;
+			GameObject g = Instantiate (Resources.Load(path), Vector3.zero, Quaternion.identity) as GameObject;
 
 			list.Add (g);
 
