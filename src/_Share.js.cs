@@ -105,10 +105,9 @@ public class ShareHandler : MonoBehaviour {
         texture2D.Apply();
 
         byte[] bytes = texture2D.EncodeToPNG();
-        var fileName = screenshotName;
         // The fixed file name means each share overwrites the previous file, e.g.
         // persistentDataPath/Screenshot.png.
-        var path = System.IO.Path.Combine(Application.persistentDataPath, fileName + ".png");
+        var path = System.IO.Path.Combine(Application.persistentDataPath, screenshotName + ".png");
 
         // save file to path
         System.IO.File.WriteAllBytes(path, bytes);
