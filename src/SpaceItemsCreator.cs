@@ -116,7 +116,7 @@ public class SpaceItemsCreator : MonoBehaviour
 	/// With gap slots the value snaps to evenly spaced points, for example min 0, max 10 and gap 3
 	/// give 0, 5 or 10; a gap of 1 divides by zero.
 	/// </summary>
-	private float getPos(float x, SpaceAxis axis)
+	private float getPos(float lastPos, SpaceAxis axis)
 	{
 		float newPos;
 		
@@ -132,7 +132,7 @@ public class SpaceItemsCreator : MonoBehaviour
 			if(axis.isStaticRange)
 				newPos = Random.Range (axis.range.min, axis.range.max);
 			else	
-				newPos = x + Random.Range (axis.range.min, axis.range.max);
+				newPos = lastPos + Random.Range (axis.range.min, axis.range.max);
 		}
 		
 		return newPos;

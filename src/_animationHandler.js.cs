@@ -107,9 +107,9 @@ public class AnimationHandler : MonoBehaviour {
         }
     }
 
-    public void SetAnimationSpeed (string name, float time)
+    public void SetAnimationSpeed (string name, float speed)
     {
         Animation anim = GetComponent<Animation>();
-        anim[name].speed = time;
+        anim[name].speed = speed;
     }
 }
