@@ -27,7 +27,7 @@ public class SkyBoxColorChanger : MonoBehaviour {
 	private int nextScore;
 	private int scoreIndex;
 
-	private bool hasListener = true;
+	private bool hasListener = false;
 
 
 	void Awake()
@@ -160,10 +160,8 @@ public class SkyBoxColorChanger : MonoBehaviour {
 			{
 				instance.colorIndex = 0;
 				
-				// Wrapping reads index 1, so looping needs at least two colours.
-				changeColor(instance.skyboxColors[instance.colorIndex], instance.skyboxColors[instance.colorIndex + 1], tween);
-				
-				instance.colorIndex += 1;	
+				// Wrapping goes back to the first colour.
+				changeColor(instance.currentColor, instance.skyboxColors[instance.colorIndex], tween);
 			}
 		}
 	}
