@@ -59,6 +59,30 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void SkyboxListensOnceScoresAreSetAndWrapsToTheFirstColour()
+	{
+		Host host = new Host(Directory.CreateTempSubdirectory().FullName);
+		Events.instance.Clear();
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		Material sky = camera.AddComponent<Skybox>().material;
+		SkyBoxColorChanger changer = new GameObject("skybox").AddComponent<SkyBoxColorChanger>();
+		Color first = new Color(1, 0, 0), second = new Color(0, 0, 1);
+		changer.skyboxColors = new[] { first, second };
+		changer.scores = new int[0];
+		changer.tween = false;
+		host.Frame();
+		int score = Score.GetScore();
+		SkyBoxColorChanger.setScores(new[] { score, score, score });
+		SkyBoxColorChanger.clear(false);
+		Events.instance.Raise(new Score.onScoreChanged());
+		Assert.Equal(second, sky.GetColor("_Tint"));
+		Events.instance.Raise(new Score.onScoreChanged());
+		Assert.Equal(first, sky.GetColor("_Tint"));
+	}
+
+	[Fact]
 	public void GlobalKeepsItsIdAndShufflesEveryOrder()
 	{
 		string dir = Directory.CreateTempSubdirectory().FullName;
