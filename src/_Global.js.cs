@@ -86,7 +86,7 @@ public class Global : MonoBehaviour {
             double timestamp = (DateTime.UtcNow - epochStart).TotalSeconds;
             returnValue = Application.systemLanguage // Language
                 + "-" + String.Format("{0:X}", Convert.ToInt32(timestamp)) // Time
-                + "-" + String.Format("{0:X}", Convert.ToInt32(Time.time * 1000000)) // Time in Play (Decimals Errorcorrection)
+                + "-" + String.Format("{0:X}", Convert.ToInt64(Time.time * 1000000)) // Time in Play (Decimals Errorcorrection)
                 + "-" + String.Format("{0:X}", random.Next(1000000000)); // Random
 
             PlayerPrefs.SetString(myPrefsKey, returnValue);

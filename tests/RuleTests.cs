@@ -86,7 +86,7 @@ public class RuleTests
 	public void GlobalKeepsItsIdAndShufflesEveryOrder()
 	{
 		string dir = Directory.CreateTempSubdirectory().FullName;
-		new Host(dir);
+		new Host(dir).Seconds(2200);
 		string id = Global.GetUniqueID();
 		Assert.StartsWith("English-", id);
 		new Host(dir);
