@@ -94,7 +94,7 @@ public class AnimationHandler : MonoBehaviour {
         if (animationParam.speed != 0)
             anim[animationName].speed = animationParam.speed;
 
-        if (animationParam.mode == WrapMode.Once || animationParam.mode == WrapMode.Clamp)
+        if (animationParam.mode == WrapMode.Once || animationParam.mode == WrapMode.ClampForever)
         {
             // Example: a 2 s clip at speed 0.5 with completePercentage 50 gives 2 / 0.5 × 0.5 = 2
             // s.

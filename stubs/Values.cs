@@ -73,7 +73,7 @@ namespace UnityEngine
 	}
 
 	public enum Space { World, Self }
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 	public enum KeyCode { None, Escape }
 	public static class SleepTimeout { public const int NeverSleep = -1; }
 	public enum ScreenOrientation { AutoRotation }

@@ -331,7 +331,8 @@ public class JobTests
 		Assert.Equal(5f * 1280 / 720, GameObject.Find("ScreenEdge").transform.position.x, 3);
 		Animation animation = Game.Find<Animation>("Player");
 		Assert.True(animation.IsPlaying("run"));
-		Game.Find<AnimationHandler>("Player").RunAnimation("jump");
+		AnimationHandler handler = Game.Find<AnimationHandler>("Player");
+		handler.RunAnimation("jump");
 		Assert.True(animation.IsPlaying("jump"));
 		game.host.Seconds(0.4f);
 		Assert.True(animation.IsPlaying("jump"));
@@ -341,5 +342,9 @@ public class JobTests
 		Assert.All(UnityEngine.Object.FindObjectsOfType<TweenLooper>(), t => Assert.True(t.transform.eulerAngles.y > 0));
 		game.host.Seconds(0.3f);
 		Assert.True(Game.Find<AudioSource>("Audio_Ambient").isPlaying);
+		handler.animations[0].mode = WrapMode.ClampForever;
+		handler.RunAnimation("jump");
+		game.host.Seconds(0.6f);
+		Assert.True(animation.IsPlaying("run"));
 	}
 }
