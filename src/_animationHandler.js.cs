@@ -37,8 +37,8 @@ public class AnimationHandler : MonoBehaviour {
 
     IEnumerator AnimationCompleted (float time) {
         yield return new WaitForSeconds(time);
-        // currentAnimation is read when the timer fires, so a clip started later decides whether
-        // the default runs.
+        // A clip started later cancels this timer, so currentAnimation is still the clip that
+        // started it.
         if (currentAnimation.RunDefaultOnComplete)
             RunAnimation(defaultAnimation, false, false);
     }
@@ -94,15 +94,16 @@ public class AnimationHandler : MonoBehaviour {
         if (animationParam.speed != 0)
             anim[animationName].speed = animationParam.speed;
 
+        // Cancels the pending completion from the previous clip, whatever the new clip's mode.
+        // Stopping by string works only because it was started by string.
+        StopCoroutine("AnimationCompleted");
+
         if (animationParam.mode == WrapMode.Once || animationParam.mode == WrapMode.ClampForever)
         {
             // Example: a 2 s clip at speed 0.5 with completePercentage 50 gives 2 / 0.5 × 0.5 = 2
             // s.
             float animTime = anim[animationName].length / anim[animationName].speed * (animationParam.completePercentage / 100);
 
-            // Cancels the pending completion from the previous clip before starting a new timer.
-            // Stopping by string works only because it was started by string.
-            StopCoroutine("AnimationCompleted");
             StartCoroutine("AnimationCompleted", animTime);
         }
     }
