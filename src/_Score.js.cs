@@ -63,6 +63,9 @@ public class Score : MonoBehaviour
         SetText(s.gamePlayScoreObject, string.Empty + score);
 
         instance.highestScore = Score.GetHeighestScore();
+        // With no stored best, the threshold stays 100000, as in Start.
+        if (instance.highestScore == 0)
+            instance.highestScore = 100000;
         // Returns the record banner to its fixed resting position, ready for the next run.
         s.NewRecordTextGameObject.transform.position = new Vector3(0, -5, -55);
         instance.scoreRecrod = false;
