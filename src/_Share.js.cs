@@ -99,7 +99,8 @@ public class ShareHandler : MonoBehaviour {
 
         // ReadPixels copies from RenderTexture.active, so this must be set first.
         RenderTexture.active = context;
-        // RGB24 drops alpha. A new Texture2D is created on every share.
+        // RGB24 drops alpha. A new Texture2D is created on every share, and the last one destroyed.
+        Destroy(texture2D);
         texture2D = new Texture2D(context.width, context.height, TextureFormat.RGB24, false);
         texture2D.ReadPixels(new Rect(0, 0, context.width, context.height), 0, 0);
         texture2D.Apply();
@@ -130,7 +131,7 @@ public class ShareHandler : MonoBehaviour {
 
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), text);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), text);
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

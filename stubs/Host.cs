@@ -74,8 +74,8 @@ namespace UnityEngine
 				}
 			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>().Where(r => !r.isKinematic))
 				body.transform.position = body.transform.position + body.velocity * Time.deltaTime;
-			foreach (Object obj in Object.destroyed.ToArray())
-				Remove(((GameObject)obj).transform);
+			foreach (GameObject obj in Object.destroyed.OfType<GameObject>().ToArray())
+				Remove(obj.transform);
 			Object.destroyed.Clear();
 			Input.key = KeyCode.None;
 			Input.mouseDown = false;
